@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class NoAdvert : BasePopup
+{
+    public void RetryButton()
+    {
+        MenuManager.ClosePopup();
+    }
+
+}

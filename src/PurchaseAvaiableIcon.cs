@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class PurchaseAvaiableIcon : MonoBehaviour
+{
+    public enum PurchaseType
+    {
+        CHARACTERS,
+        POWERUP_UPGRADES
+    }
+
+    public PurchaseType purchaseType;
+
+    public void Awake()
+    {
+        gameObject.SetActive(false);
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public struct SetObjectJSON
+{
+    /// <summary>
+    /// This stays zero when it is absent from the JSON being read.
+    /// </summary>
+    public float spawnPoint;
+}
