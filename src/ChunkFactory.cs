@@ -18,7 +18,7 @@ public class ChunkFactory : MonoBehaviour
     private List<string> _chunkNames;
     private int _chunkIterator = 0;
     private bool _analyticsTutorialLoggedFirstOpen = false;
-    private ObjectType _prevTopMapObjectType = ObjectType.Terrain;
+    private ObjectType _prevTopMapObjectType = ObjectType.Platform;
     private float _prevMaxJumpHeight = 0;
 
     /// <summary>
@@ -205,11 +205,11 @@ public class ChunkFactory : MonoBehaviour
             case ChunkSpawnType.STANDARD:
 
                 float padAmount = 0;
-                // Example: previous maxJump 6, PlayerHeight 1 gives 5. A terrain lowest object
+                // Example: previous maxJump 6, PlayerHeight 1 gives 5. A platform lowest object
                 // with lowestObjBounds 2 then gives a pad of 3.
                 float maxJumpHeight = (_prevMaxJumpHeight) - GamePrefs.PlayerHeight;
 
-                if (lowestObj.type == ObjectType.Terrain || lowestObj.type == ObjectType.Powerup )
+                if (lowestObj.type == ObjectType.Platform || lowestObj.type == ObjectType.Powerup )
                 {
                     padAmount = maxJumpHeight - data.lowestObjBounds;
                 }
@@ -219,7 +219,7 @@ public class ChunkFactory : MonoBehaviour
 
                     // The scaling depends on what topped the previous chunk. Any other previous
                     // type keeps the full maxJumpHeight.
-                    if (_prevTopMapObjectType == ObjectType.Terrain)
+                    if (_prevTopMapObjectType == ObjectType.Platform)
                     {
                         padAmount = padAmount - data.lowestObjBounds * 1.25f;
                     }

@@ -1,6 +1,5 @@
 using System.Linq;
 using UnityEngine;
-using GameEvents;
 
 public class HUDMenu : BaseMenu
 {

@@ -1,4 +1,3 @@
-using Anima2D;
 using Spine.Unity;
 using System;
 using System.Collections;

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System;
-using Background;
+using static Background;
 
 namespace Paralax
 {

@@ -1,0 +1,11 @@
+using System;
+
+/// <summary>
+/// The magnet's pull for one upgrade level, parsed from that level's extraData.
+/// </summary>
+[Serializable]
+public class MagnetUpgradeData
+{
+    public float radius;
+    public float strength;
+}
