@@ -100,6 +100,10 @@ public static class Program
         Vector3 pos = player.transform.position;
         Console.WriteLine(string.Format("player: ({0:0.00}, {1:0.00})  score: {2}  coins: {3}  gems: {4}  distance: {5:0}",
             pos.x, pos.y, ScoreManager.Score, GamePrefs.Coins, GamePrefs.Gems, GameController.DistanceInCurrentGame));
+        if (GamePrefs.tutorialActive)
+        {
+            Console.WriteLine("tutorial: " + player.currentTutorialstate);
+        }
     }
 
     private static string Path(Transform t)

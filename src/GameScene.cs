@@ -16,9 +16,9 @@ using UnityEngine.UI;
 public static class GameScene
 {
     /// <summary>
-    /// The bounce of platforms and enemies: about 8.5 units at the player's mass and gravity.
+    /// The bounce of platforms and enemies: about 21 units at the player's mass and gravity.
     /// </summary>
-    private const float kPlatformJumpPower = 250f;
+    private const float kPlatformJumpPower = 400f;
 
     private static Transform _canvas;
     private static GameController _gameController;
