@@ -100,6 +100,23 @@ public static class Program
         Vector3 pos = player.transform.position;
         Console.WriteLine(string.Format("player: ({0:0.00}, {1:0.00})  score: {2}  coins: {3}  gems: {4}  distance: {5:0}",
             pos.x, pos.y, ScoreManager.Score, GamePrefs.Coins, GamePrefs.Gems, GameController.DistanceInCurrentGame));
+        foreach (PowerupTimer timer in UnityEngine.Object.FindObjectsOfType<PowerupTimer>())
+        {
+            Console.WriteLine("power-up timer: " + timer.Type);
+        }
+        foreach (CarouselDisplay carousel in UnityEngine.Object.FindObjectsOfType<CarouselDisplay>())
+        {
+            Console.Write("carousel:");
+            for (int i = 0; i < carousel.itemContainerRectTransform.childCount; i++)
+            {
+                Transform item = carousel.itemContainerRectTransform.GetChild(i);
+                if (item.gameObject.activeSelf)
+                {
+                    Console.Write(" " + item.name);
+                }
+            }
+            Console.WriteLine(string.Format("  (at {0:0.00})", carousel.scrollRect.horizontalNormalizedPosition));
+        }
         if (GamePrefs.tutorialActive)
         {
             Console.WriteLine("tutorial: " + player.currentTutorialstate);

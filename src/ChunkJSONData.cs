@@ -44,6 +44,10 @@ public class ChunkJSONData
     /// Half the height of the lowest object.
     /// </summary>
     public float lowestObjBounds;
+    /// <summary>
+    /// The chunk's base, laid at the factory's current height. The lowest platform may hang below
+    /// it, so a first chunk laid 22 above the ground is within the ground jump (about 21).
+    /// </summary>
     public float minPoint;
     public float maxPoint;
     /// <summary>

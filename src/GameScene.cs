@@ -233,7 +233,7 @@ public static class GameScene
 
         GameObject letter = Prefab("Letter");
         letter.AddComponent<SpriteRenderer>().sprite = Blank("Letter", 0.6f, 0.6f);
-        letter.AddComponent<LetterObject>();
+        letter.AddComponent<LetterObject>().jumpPower = kPlatformJumpPower;
 
         GameObject powerup = Prefab("Powerup");
         powerup.AddComponent<SpriteRenderer>().sprite = Blank("Powerup", 0.8f, 0.8f);
@@ -376,7 +376,7 @@ public static class GameScene
         store.layout = UI("Layout", store.transform).AddComponent<VerticalLayoutGroup>();
         store.scrollView = Rect("ScrollView", store.transform, 600f, 800f);
         List<BaseIAP> packs = new List<BaseIAP>();
-        foreach (IAPEnumType type in new[] { IAPEnumType.Coin_Pack_1, IAPEnumType.Coin_Pack_2, IAPEnumType.Coin_Pack_3, IAPEnumType.Gem_Pack_1, IAPEnumType.Gem_Pack_2 })
+        foreach (IAPEnumType type in new[] { IAPEnumType.Coin_Pack_1, IAPEnumType.Coin_Pack_2, IAPEnumType.Coin_Pack_3, IAPEnumType.Coin_Pack_4, IAPEnumType.Coin_Pack_5, IAPEnumType.Gem_Pack_1, IAPEnumType.Gem_Pack_2, IAPEnumType.Gem_Pack_3, IAPEnumType.Gem_Pack_4 })
         {
             packs.Add(StoreItem("Buy" + type, store.scrollView, type, recieved));
         }
@@ -601,6 +601,10 @@ public static class GameScene
         IAPItemPromoDisplay promoDisplay = promo.AddComponent<IAPItemPromoDisplay>();
         promoDisplay.saleType = IAPManager.PromoIAP.PROMO_STARTER_PACK;
         gameOver.starterPackPromo = promoDisplay;
+        BaseIAP promoIAP = promo.AddComponent<BaseIAP>();
+        promoIAP.popup = recieved;
+        promoIAP.priceText = Label("Price", promo.transform);
+        promoIAP.buyButton = MakeButton("BuyStarterPackButton", promo.transform, null);
         gameOver.watchVideoForCoinsObj = UI("WatchVideoForCoins", items.transform);
         gameOver.watchVideoForCoinsObj.AddComponent<LayoutElement>();
         Button adTemplate = MakeButton("HouseAdTemplate", items.transform, null);
@@ -728,7 +732,7 @@ public static class GameScene
     {
         GameObject obj = UI(name, parent);
         obj.AddComponent<LayoutElement>().preferredHeight = 120f;
-        BaseIAP item = obj.AddComponent<BaseIAP>();
+        BaseIAP item = obj.AddComponent<IAPCurrency>();
         item.type = type;
         item.popup = popup;
         item.showRewardPopup = true;

@@ -208,7 +208,10 @@ public class MissionManager : MonoBehaviour
         m.completed = true;
         MissionPrefs.SetMissionCompleted(slot, true);
         MissionPrefs.TotalMissionsCompleted++;
-        AVAchievementManager.Instance.AddProgressToAchievements(AVAchievementID.AchievementType.Missions, 1f);
+        AVAchievementManager achievements = AVAchievementManager.Instance;
+        achievements.AddProgressToAchievements(AVAchievementID.AchievementType.Missions, 1f);
+        achievements.SaveAll();
+        GamePrefs.AchivementCount = achievements.AchievementList.FindAll(a => a.IsComplete).Count;
         PingNotification(Notification.NotificationType.MISSION_COMPLETED, m.desc);
 
         if (!skipped && set.IsCompleted())

@@ -18,7 +18,10 @@ public class UpgradesMenu : BaseMenu
             UpgradePrefs.SetUpgradeValue(item.type, level + 1);
             header.UpdateCollectableDisplay();
             item.IncrementSlot(level);
-            AVAchievementManager.Instance.AddProgressToAchievements(AVAchievementID.AchievementType.Upgrade, 1f);
+            AVAchievementManager achievements = AVAchievementManager.Instance;
+            achievements.AddProgressToAchievements(AVAchievementID.AchievementType.Upgrade, 1f);
+            achievements.SaveAll();
+            GamePrefs.AchivementCount = achievements.AchievementList.FindAll(a => a.IsComplete).Count;
         }
         else
         {

@@ -1,0 +1,127 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class CharacterTests : GameTest
+{
+    private static CharacterMenu OpenCharacters(string select = null)
+    {
+        StartGame();
+        Click("CharactersButton");
+        Engine.Run(5);
+        if (select != null)
+        {
+            // Roster entries share their button names: the entry's name picks one.
+            UnityEngine.Object.FindObjectsOfType<Button>().First(b => b.transform.parent.name == select).onClick.Invoke();
+            Engine.Run(3);
+        }
+        return Find<CharacterMenu>();
+    }
+
+    [Fact]
+    public void BuyingACharacterChargesEquipsAndIsKeptAfterARestart()
+    {
+        GamePrefs.Coins = 3000;
+        CharacterMenu menu = OpenCharacters("Monkey");
+        Assert.Equal("1,000", menu.costText.text);
+        Click("SelectBuyButton");
+
+        Assert.Equal(2000, GamePrefs.Coins);
+        Assert.Equal("EQUIPPED", menu.selectedText.text);
+        Assert.Equal("MONKEY_SkeletonData", Find<PlayerController>().skel.skeletonDataAsset.name);
+
+        Engine.Quit();
+        Engine.Reset();
+        menu = OpenCharacters();
+        Assert.Equal("Monkey", menu.characterName.text);
+        Assert.Equal("EQUIPPED", menu.selectedText.text);
+        NoErrors();
+    }
+
+    [Fact]
+    public void TooFewCoinsShowThePopupWithPacksCoveringTheShortfall()
+    {
+        GamePrefs.Coins = 2000;
+        OpenCharacters("Horse");
+        Click("SelectBuyButton");
+
+        Assert.All(Find<NotEnoughCurrency>().avaiableItems, item => Assert.True(item.rewards[0].value >= 3000));
+        Assert.Equal(2000, GamePrefs.Coins);
+        Assert.False(CharacterUnlockPrefs.GetCharacterUnlocked(CharacterList.Type.HORSE));
+        NoErrors();
+    }
+
+    [Fact]
+    public void TheEventCharacterShowsItsCountdownAndCollectablesInTheMenuAndWhatsNew()
+    {
+        CharacterMenu menu = OpenCharacters("Santa");
+        Assert.Equal("0/50", menu.collectablesText.text);
+        Assert.Equal("$1.99", menu.selectedText.text);
+        Assert.Matches(@"^\d+ Days \d\d:\d\d:\d\d$", menu.timeRemainingText.text);
+
+        Click("BackButton");
+        Click("WhatsNewButton");
+        Engine.Run(3);
+        Assert.Equal("0/50", Find<WhatsNewPopup>().collectablesText.text);
+        Assert.Matches(@"^\d+ Days", Find<WhatsNewPopup>().timeRemainingTxt.text);
+        NoErrors();
+    }
+
+    [Fact]
+    public void TheEventCharacterIsListedOnlyWhileItsEventRunsOrOnceUnlockedByCollectables()
+    {
+        Character santa = CharacterData.Instance.Characters[(int)CharacterList.Type.SANTA];
+        DateTime end = santa.eventData.endDate;
+        Func<bool> listed = () => UnityEngine.Object.FindObjectsOfType<LayoutElement>().Any(e => e.name == "Santa");
+        try
+        {
+            santa.eventData.endDate = DateTime.Now.AddDays(-1);
+            OpenCharacters();
+            Assert.False(listed());
+
+            CharacterUnlockPrefs.SetCharacterCollectableCount(CharacterList.Type.SANTA, 49);
+            Assert.False(CharacterUnlockPrefs.GetCharacterUnlocked(CharacterList.Type.SANTA));
+            CharacterUnlockPrefs.SetCharacterCollectableCount(CharacterList.Type.SANTA, 50);
+            Engine.Quit();
+            Engine.Reset();
+            OpenCharacters();
+            Assert.True(listed());
+        }
+        finally
+        {
+            santa.eventData.endDate = end;
+        }
+    }
+
+    [Fact]
+    public void UpgradeLevelsAreBoughtUpToSixThenShownCompleted()
+    {
+        GamePrefs.Coins = 15900;
+        StartGame();
+        Click("UpgradesButton");
+        Engine.Run(5);
+        UpgradeItemDisplay boost = Find<UpgradesMenu>().GetComponentsInChildren<UpgradeItemDisplay>()[0];
+
+        Click("UpgradeBOOSTButton");
+        Assert.Equal(15650, GamePrefs.Coins);
+        Assert.Equal("500", boost.cost.text);
+        Assert.True(boost.upgradeSlots[0].gameObject.activeSelf);
+
+        for (int i = 0; i < 5; i++)
+        {
+            Click("UpgradeBOOSTButton");
+        }
+        Assert.Equal(150, GamePrefs.Coins);
+        Assert.True(boost.completedTxt.activeSelf);
+        Assert.False(boost.upgradeButton.gameObject.activeSelf);
+        UpgradePrefs.SetUpgradeValue(PowerupObject.ItemType.BOOST, 7);
+        Assert.Equal(6, UpgradePrefs.GetUpgradeValue(PowerupObject.ItemType.BOOST));
+
+        Click("UpgradeMAGNETButton");
+        Assert.NotNull(Find<NotEnoughCurrency>());
+        Assert.Equal(0, UpgradePrefs.GetUpgradeValue(PowerupObject.ItemType.MAGNET));
+        NoErrors();
+    }
+}
