@@ -27,6 +27,7 @@ public class Chunk : MonoBehaviour
         {
             case ObjectType.Coin:
                 obj = pool.GetObjectFromPool(EasyObjectPool.PoolNames.COINS, pos);
+                obj.GetComponent<CoinObject>().spineSkinType = data.collectable.spineSkinType;
                 break;
 
             case ObjectType.Platform:

@@ -3,10 +3,16 @@ using UnityEngine;
 
 /// <summary>
 /// A coin on the map. Picked up by the manager; pulled toward the player while the magnet is on.
+/// A coin with a collectable skin is also the event character's collectable.
 /// </summary>
 public class CoinObject : MapObject
 {
     private static PlayerController _player;
+
+    /// <summary>
+    /// The chunk file's collectable skin: non-zero on the event collectable.
+    /// </summary>
+    public int spineSkinType;
 
     public override void RunCollisionFromManager(PlayerController player)
     {
@@ -25,7 +31,25 @@ public class CoinObject : MapObject
             MissionTrackingVars.Pickup_Coins_With_2x += amount;
         }
         ScoreManager.IncrementScore(ScoreManager.ScoreType.COINS, amount);
+        if (spineSkinType != 0)
+        {
+            CountEventCollectable();
+        }
         AddBackToPool();
+    }
+
+    /// <summary>
+    /// While the event character's event runs and it is still locked, one more toward its goal.
+    /// </summary>
+    private static void CountEventCollectable()
+    {
+        Character character = CharacterData.Instance.Characters.Find(c => c.buyType == CharacterList.BuyType.EVENT && c.eventData.IsEventActive);
+        if (character == null || CharacterUnlockPrefs.GetCharacterUnlocked(character.id))
+        {
+            return;
+        }
+        CharacterUnlockPrefs.SetCharacterCollectableCount(character.id, CharacterUnlockPrefs.GetCharacterCollectableCount(character.id) + 1);
+        FindObjectOfType<Notification>().PingNotification(Notification.NotificationType.COLLECTABLE_INCREMENTED, string.Empty, character.id);
     }
 
     protected override IEnumerator CustomUpdate()

@@ -58,6 +58,9 @@ public class GameController : MonoBehaviour
 
     private void Start()
     {
+        // The game services' achievements and leaderboards are loaded from their settings at launch.
+        AVAchievementManager.Instance.Create();
+        AVLeaderboardManager.Instance.Create();
         GameStatics.Game_Paused = false;
         Triggers.Reset();
         ResetRunCounters();
@@ -85,6 +88,11 @@ public class GameController : MonoBehaviour
             }
             UpdateRun();
         }
+        else if (titleScreen.IsOpen)
+        {
+            // Left for the title from the game-over screen: reset as a retry does.
+            ResetForNewGame();
+        }
     }
 
     #region Run
@@ -108,6 +116,7 @@ public class GameController : MonoBehaviour
         _state = GameState.RUNNING;
         ResetRunCounters();
         AVAchievementManager.Instance.ResetOneRunAchievements();
+        MissionManager.Instance.StartTrackingMissions(true);
 
         menuManager.ShowMenu(hudMenu);
         scoreDisplay.ResetForNewGame(GamePrefs.ScoreBest);

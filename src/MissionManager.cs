@@ -70,6 +70,7 @@ public class MissionManager : MonoBehaviour
 
     private MissionDataFile _data;
     private bool _tracking;
+    private bool _runSaved;
 
     public static MissionManager Instance
     {
@@ -112,8 +113,15 @@ public class MissionManager : MonoBehaviour
         return standard ? _data.standardSets[id] : _data.loopedSets[id];
     }
 
-    public void StartTrackingMissions()
+    /// <summary>
+    /// newRun: a run begins, whose counters are not in the saved progress until SaveMissionProgress.
+    /// </summary>
+    public void StartTrackingMissions(bool newRun = false)
     {
+        if (newRun)
+        {
+            _runSaved = false;
+        }
         _tracking = true;
         CheckMissions();
     }
@@ -132,8 +140,8 @@ public class MissionManager : MonoBehaviour
     }
 
     /// <summary>
-    /// One-run missions compare this run's counter, cumulative ones the saved progress (this run is
-    /// added by SaveMissionProgress at game over), and the others their current value.
+    /// One-run missions compare this run's counter, cumulative ones the saved progress plus this
+    /// run's counter until SaveMissionProgress has added it, and the others their current value.
     /// </summary>
     private void CheckMissions()
     {
@@ -151,7 +159,7 @@ public class MissionManager : MonoBehaviour
             int value = MissionTrackingVars.GetTrackingVar(m, out success);
             if (success && !m.oneRun)
             {
-                value = MissionPrefs.GetMissionProgress(i);
+                value = MissionPrefs.GetMissionProgress(i) + (_runSaved ? 0 : value);
             }
 
             if (value >= m.goal1)
@@ -190,6 +198,7 @@ public class MissionManager : MonoBehaviour
                 MissionPrefs.SetMissionProgress(i, MissionPrefs.GetMissionProgress(i) + value);
             }
         }
+        _runSaved = true;
     }
 
     public int GetSkipCost()

@@ -120,7 +120,7 @@ namespace UnityEngine
             bool stubType = t.Assembly == typeof(Cloner).Assembly || t.Namespace != null && t.Namespace.StartsWith("Spine");
             foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             {
-                if (f.IsNotSerialized || f.IsInitOnly && !stubType)
+                if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly && !stubType)
                 {
                     continue;
                 }

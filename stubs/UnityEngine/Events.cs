@@ -27,13 +27,21 @@ namespace UnityEngine.Events
             _listeners.Clear();
         }
 
-        /// <summary>Calls the listeners present when Invoke starts, in the order added.</summary>
+        /// <summary>Calls the listeners present when Invoke starts, in the order added; an exception in one is
+        /// logged, as the engine's event system does, and the rest still run.</summary>
         public void Invoke()
         {
             UnityAction[] calls = _listeners.ToArray();
             for (int i = 0; i < calls.Length; i++)
             {
-                calls[i]();
+                try
+                {
+                    calls[i]();
+                }
+                catch (Exception e)
+                {
+                    Engine.Report(e);
+                }
             }
         }
     }

@@ -96,6 +96,29 @@ public class CharacterTests : GameTest
     }
 
     [Fact]
+    public void EventCollectablesPickedUpInARunCountTowardTheEventCharacterUntilItUnlocks()
+    {
+        GamePrefs.FirstPlayThrough = false;
+        CharacterUnlockPrefs.SetCharacterCollectableCount(CharacterList.Type.SANTA, 48);
+        StartGame();
+        Tap();
+        Notification notification = Find<Notification>();
+        for (int i = 0; i < 100 && notification.collectableTxt.text != "49/50"; i++)
+        {
+            Engine.Run(20);
+        }
+        Assert.Equal(49, CharacterUnlockPrefs.GetCharacterCollectableCount(CharacterList.Type.SANTA));
+
+        for (int i = 0; i < 100 && notification.characterUnlockTxt.text != "Santa"; i++)
+        {
+            Engine.Run(20);
+        }
+        Assert.True(CharacterUnlockPrefs.GetCharacterUnlocked(CharacterList.Type.SANTA));
+        Assert.Equal(50, CharacterUnlockPrefs.GetCharacterCollectableCount(CharacterList.Type.SANTA));
+        NoErrors();
+    }
+
+    [Fact]
     public void UpgradeLevelsAreBoughtUpToSixThenShownCompleted()
     {
         GamePrefs.Coins = 15900;

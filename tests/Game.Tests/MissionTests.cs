@@ -82,22 +82,50 @@ public class MissionTests : GameTest
     }
 
     [Fact]
-    public void OneRunMissionsReadThisRunAndCumulativeOnesTheSavedProgress()
+    public void ARunCompletesItsGoalWhileRunningAndAddsItsCoinsOnce()
+    {
+        GamePrefs.FirstPlayThrough = false;
+        GamePrefs.ScoreBest = 1000000;
+        MissionPrefs.SetMissionProgress(1, 5);
+        StartGame();
+        Tap();
+        Notification notification = Find<Notification>();
+        for (int i = 0; i < 100 && notification.missionName.text != "Reach 100m in one run"; i++)
+        {
+            Engine.Run(20);
+        }
+        Assert.Equal("HUDMenu", OpenMenu.name);
+        Assert.True(MissionPrefs.GetMissionCompleted(0));
+
+        PlayerController.ActiveControls = false;
+        Engine.Run(300);
+        int progress = 5 + MissionTrackingVars.Coins;
+        Assert.Equal(progress, MissionPrefs.GetMissionProgress(1));
+        Assert.Equal(progress + "/20", Find<MissionSetDisplay>().missions[1].progressText.text);
+        NoErrors();
+    }
+
+    [Fact]
+    public void CumulativeMissionsAddThisRunUntilItIsSavedAndOneRunOnesReadOnlyThisRun()
     {
         MissionManager manager = MissionManager.Instance;
+        MissionPrefs.SetMissionProgress(1, 5);
         MissionTrackingVars.Distance = 99;
-        MissionTrackingVars.Coins = 20;
-        manager.StartTrackingMissions();
+        MissionTrackingVars.Coins = 10;
+        manager.StartTrackingMissions(true);
         Assert.False(MissionPrefs.GetMissionCompleted(0));
-        Assert.False(MissionPrefs.GetMissionCompleted(1));
 
         manager.SaveMissionProgress();
         MissionTrackingVars.Distance = 100;
         Engine.Step();
-
         Assert.True(MissionPrefs.GetMissionCompleted(0));
+        Assert.False(MissionPrefs.GetMissionCompleted(1));
+        Assert.Equal(15, MissionPrefs.GetMissionProgress(1));
+
+        MissionTrackingVars.Reset();
+        MissionTrackingVars.Coins = 5;
+        manager.StartTrackingMissions(true);
         Assert.True(MissionPrefs.GetMissionCompleted(1));
-        Assert.Equal(20, MissionPrefs.GetMissionProgress(1));
     }
 
     [Fact]
