@@ -52,6 +52,8 @@ public class GameOverMenu : BaseMenu
 
 	// Counter coroutines that we can stop if players skip the animation
 	private Coroutine _coinTally;
+	private Coroutine _coinTally2;
+	private Coroutine _gemTally;
 	private Coroutine _scoreTally;
 	private Coroutine _distTally;
 	/// <summary>
@@ -181,8 +183,8 @@ public class GameOverMenu : BaseMenu
 		_scoreTally = StartCoroutine(IncrementText(scoreTxt, ScoreManager.Score, tallyTime));
 		_distTally = StartCoroutine(IncrementText(heightTxt, (int)GamePrefs.DistanceLast, tallyTime, tallyTime));
 		_coinTally = StartCoroutine(IncrementText(coinTxt, GameController.CoinsInCurrentGame, tallyTime, tallyTime * 2));
-		_coinTally = StartCoroutine(IncrementText(coinTxt2, GameController.CoinsInCurrentGame, tallyTime, tallyTime * 2));
-		_coinTally = StartCoroutine(IncrementText(gemTxt, GameController.GemsInCurrentGame, tallyTime, tallyTime * 2));
+		_coinTally2 = StartCoroutine(IncrementText(coinTxt2, GameController.CoinsInCurrentGame, tallyTime, tallyTime * 2));
+		_gemTally = StartCoroutine(IncrementText(gemTxt, GameController.GemsInCurrentGame, tallyTime, tallyTime * 2));
 
 		AudioController.instance.PlayGUISFX(AudioController.MenuAudioType.GAME_OVER_TALLY_SCORES);
 		
@@ -436,6 +438,8 @@ public class GameOverMenu : BaseMenu
 			if (_coinTally != null)
 			{
 				StopCoroutine(_coinTally);
+				StopCoroutine(_coinTally2);
+				StopCoroutine(_gemTally);
 			}
 
 			AudioController.instance.StopAudioOnKillChannel();

@@ -100,7 +100,7 @@ public class Notification : MonoBehaviour
                 break;
 
             case NotificationType.MISSION_SET_LOOPED_COMPLETED:
-                missionSetLoopedCompletedObj.SetActive(false);
+                missionSetLoopedCompletedObj.SetActive(true);
                 panel.sizeDelta = new Vector2(panel.sizeDelta.x, kPanelHeightStandard);
                 break;
 

@@ -64,9 +64,13 @@ public class AfterRunTests : GameTest
         GameOverMenu menu = Find<GameOverMenu>();
         Assert.NotEqual(ScoreManager.Score.ToString("n0"), menu.scoreTxt.text);
         Click("SkipTallyButton");
+        Assert.False(menu.hackyFullScreenBtn.gameObject.activeSelf);
+
+        // No tally goes on counting after the skip.
+        Engine.Run(200);
         Assert.Equal(ScoreManager.Score.ToString("n0"), menu.scoreTxt.text);
         Assert.Equal(GameController.CoinsInCurrentGame.ToString("n0"), menu.coinTxt.text);
-        Assert.False(menu.hackyFullScreenBtn.gameObject.activeSelf);
+        Assert.Equal(GameController.CoinsInCurrentGame.ToString("n0"), menu.coinTxt2.text);
     }
 
     [Fact]

@@ -133,6 +133,7 @@ public class MissionTests : GameTest
     {
         MissionPrefs.CurrentMissionSetID = 2;
         MissionPrefs.Rank = 3;
+        StartGame();
         MissionManager manager = MissionManager.Instance;
 
         manager.CompleteMissionSet(false, false);
@@ -142,7 +143,9 @@ public class MissionTests : GameTest
         Assert.Equal("Legend", manager.CurrentMissionSet.rankName);
 
         manager.CompleteMissionSet(false, false);
-        manager.CompleteMissionSet(false, false);
+        manager.CompleteMissionSet(true, false);
+        Engine.Run(2);
+        Assert.True(Find<Notification>().missionSetLoopedCompletedObj.activeSelf);
         Assert.Equal(0, MissionPrefs.CurrentMissionSetID);
         Assert.Equal(4, MissionPrefs.Rank);
         Assert.Equal(3, manager.completedList.Count);
