@@ -91,7 +91,7 @@ public static class Program
         }
         foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>())
         {
-            if (!string.IsNullOrEmpty(text.text))
+            if (!string.IsNullOrEmpty(text.text) && !OffScreen(text.transform))
             {
                 Console.WriteLine(Path(text.transform) + ": " + text.text.Replace("\n", " | "));
             }
@@ -121,6 +121,21 @@ public static class Program
         {
             Console.WriteLine("tutorial: " + player.currentTutorialstate);
         }
+    }
+
+    /// <summary>
+    /// The notification panel is on screen only while its animation runs.
+    /// </summary>
+    private static bool OffScreen(Transform t)
+    {
+        for (; t != null; t = t.parent)
+        {
+            if (t.GetComponent<Notification>() != null)
+            {
+                return !t.GetComponent<Animator>().GetBool("IsRunning");
+            }
+        }
+        return false;
     }
 
     private static string Path(Transform t)
