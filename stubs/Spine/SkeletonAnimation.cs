@@ -2,7 +2,6 @@
 // SkeletonGraphic (a skeleton in the UI, on a RectTransform). Both build a Skeleton and an AnimationState from
 // their SkeletonDataAsset in Initialize (called in Awake), and advance the state by Time.deltaTime every Update.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -13,8 +12,7 @@ namespace Spine.Unity
     {
         public SkeletonDataAsset skeletonDataAsset;
 
-        [NonSerialized] private Skeleton _skeleton;
-        [NonSerialized] private Spine.AnimationState _state;
+        [NonSerialized] private SkeletonInstance _instance;
 
         /// <summary>As in spine-unity, reading the skeleton initialises the component first if needed.</summary>
         public Skeleton skeleton
@@ -22,7 +20,7 @@ namespace Spine.Unity
             get
             {
                 Initialize(false);
-                return _skeleton;
+                return _instance == null ? null : _instance.skeleton;
             }
         }
 
@@ -33,30 +31,19 @@ namespace Spine.Unity
             get
             {
                 Initialize(false);
-                return _state;
+                return _instance == null ? null : _instance.state;
             }
         }
 
         public Spine.AnimationState AnimationState { get { return state; } }
 
-        public bool valid { get { return _skeleton != null; } }
-
         /// <summary>Builds the skeleton and state from skeletonDataAsset; with overwrite false it keeps a valid one.</summary>
         public void Initialize(bool overwrite)
         {
-            if (valid && !overwrite)
+            if (_instance == null || overwrite)
             {
-                return;
+                _instance = SkeletonInstance.Build(skeletonDataAsset);
             }
-            _skeleton = null;
-            _state = null;
-            if (skeletonDataAsset == null)
-            {
-                return;
-            }
-            SkeletonData data = skeletonDataAsset.GetSkeletonData(false);
-            _skeleton = new Skeleton(data);
-            _state = new Spine.AnimationState(data);
         }
 
         protected virtual void Awake()
@@ -66,12 +53,10 @@ namespace Spine.Unity
 
         protected virtual void Update()
         {
-            if (!valid)
+            if (_instance != null)
             {
-                return;
+                _instance.Step();
             }
-            _state.Update(Time.deltaTime);
-            _state.Apply(_skeleton);
         }
     }
 
@@ -79,31 +64,19 @@ namespace Spine.Unity
     {
         public SkeletonDataAsset skeletonDataAsset;
 
-        [NonSerialized] private Skeleton _skeleton;
-        [NonSerialized] private Spine.AnimationState _state;
+        [NonSerialized] private SkeletonInstance _instance;
 
         /// <summary>Null until the component has initialised (its Awake, or an Initialize call).</summary>
-        public Skeleton Skeleton { get { return _skeleton; } }
+        public Skeleton Skeleton { get { return _instance == null ? null : _instance.skeleton; } }
 
-        public Spine.AnimationState AnimationState { get { return _state; } }
-
-        public bool IsValid { get { return _skeleton != null; } }
+        public Spine.AnimationState AnimationState { get { return _instance == null ? null : _instance.state; } }
 
         public void Initialize(bool overwrite)
         {
-            if (IsValid && !overwrite)
+            if (_instance == null || overwrite)
             {
-                return;
+                _instance = SkeletonInstance.Build(skeletonDataAsset);
             }
-            _skeleton = null;
-            _state = null;
-            if (skeletonDataAsset == null)
-            {
-                return;
-            }
-            SkeletonData data = skeletonDataAsset.GetSkeletonData(false);
-            _skeleton = new Skeleton(data);
-            _state = new Spine.AnimationState(data);
         }
 
         protected virtual void Awake()
@@ -113,12 +86,33 @@ namespace Spine.Unity
 
         protected virtual void Update()
         {
-            if (!IsValid)
+            if (_instance != null)
             {
-                return;
+                _instance.Step();
             }
-            _state.Update(Time.deltaTime);
-            _state.Apply(_skeleton);
+        }
+    }
+
+    /// <summary>The skeleton and animation state that both components build from their asset and step each frame.</summary>
+    internal sealed class SkeletonInstance
+    {
+        public Skeleton skeleton;
+        public Spine.AnimationState state;
+
+        public static SkeletonInstance Build(SkeletonDataAsset asset)
+        {
+            if (asset == null)
+            {
+                return null;
+            }
+            SkeletonData data = asset.GetSkeletonData(false);
+            return new SkeletonInstance { skeleton = new Skeleton(data), state = new Spine.AnimationState(data) };
+        }
+
+        public void Step()
+        {
+            state.Update(Time.deltaTime);
+            state.Apply(skeleton);
         }
     }
 }
