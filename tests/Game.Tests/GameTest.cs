@@ -19,6 +19,7 @@ public abstract class GameTest : IDisposable
         Engine.Reset();
         PlayerPrefs.DeleteAll();
         Engine.Exceptions.Clear();
+        UnityEngine.Random.InitState(1);
     }
 
     public void Dispose()
