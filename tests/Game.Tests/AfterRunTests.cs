@@ -48,6 +48,8 @@ public class AfterRunTests : GameTest
         Assert.Equal(GameController.CoinsInCurrentGame.ToString("n0"), menu.coinTxt.text);
         Assert.True(menu.justCoinsPannel.activeSelf);
         Assert.False(menu.coinsGemsPannel.activeSelf);
+        Assert.True(menu.freeGemsCoinsBtn.freeGemsObj.activeSelf);
+        Assert.False(menu.freeGemsCoinsBtn.freeCoinsObj.activeSelf);
         Assert.True(menu.starterPackPromo.gameObject.activeSelf);
         Assert.True(menu.carousel.itemContainerRectTransform.childCount > 3);
         Assert.True(menu.missionSet.gameObject.activeInHierarchy);
