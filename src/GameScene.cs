@@ -694,8 +694,8 @@ public static class GameScene
         row.icon = Graphic("Icon", row.transform, SkeletonData("UpgradeIcon", PowerupSkins(), null, null, "pop", 1f));
         row.iconAnimation = "pop";
         row.completedTxt = Label("Completed", row.transform, "COMPLETED").gameObject;
-        row.cost = Label("Cost", row.transform);
         row.upgradeButton = MakeButton("Upgrade" + type + "Button", row.transform, () => upgrades.BuyUpgrade(row));
+        row.cost = Label("Cost", row.upgradeButton.transform);
     }
 
     private static DailyWordDisplay DailyWord(string name, Transform parent, bool onMissionScreen)

@@ -139,6 +139,7 @@ public class CharacterTests : GameTest
         Assert.Equal(150, GamePrefs.Coins);
         Assert.True(boost.completedTxt.activeSelf);
         Assert.False(boost.upgradeButton.gameObject.activeSelf);
+        Assert.False(boost.cost.gameObject.activeInHierarchy);
         UpgradePrefs.SetUpgradeValue(PowerupObject.ItemType.BOOST, 7);
         Assert.Equal(6, UpgradePrefs.GetUpgradeValue(PowerupObject.ItemType.BOOST));
 
