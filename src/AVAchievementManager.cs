@@ -72,6 +72,7 @@ public class AVAchievementManager : MonoBehaviour
 
 	public bool AddProgressToAchievements(AVAchievementID.AchievementType type, float progress)
 	{
+		bool completed = false;
 		foreach (AVAchievementID achievement in AchievementList)
 		{
 			if (achievement.Type != type)
@@ -98,9 +99,7 @@ public class AVAchievementManager : MonoBehaviour
 					if (achievement.Steps >= achievement.incrementCount && !achievement.Submitted)
 					{
 						achievement.Submitted = true;
-						// Returns on the first completion, so later achievements of the same type
-						// get no progress in this call.
-						return true;
+						completed = true;
 					}
 				}
 			}
@@ -109,10 +108,10 @@ public class AVAchievementManager : MonoBehaviour
 				// Submitted takes the unlock result, so a failed unlock is tried again on a later
 				// call.
 				achievement.Submitted = PluginInterface.GameServicesInstance.UnlockAchievement(achievement);
-				return true;
+				completed = true;
 			}
 		}
-		return false;
+		return completed;
 	}
 
 	public void ResetOneRunAchievements()

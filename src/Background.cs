@@ -434,8 +434,9 @@ public class Background : MonoBehaviour
             float move = (_prevCamPosY - _camTransform.position.y) * item.position.z;
             Vector3 currentPos = item.position;
             Vector3 newPos = new Vector3(currentPos.x, currentPos.y - move, currentPos.z);
-            // Each step moves only part of the way toward the target.
-            Vector3 lerpTarget = Vector3.Lerp(currentPos, newPos, smoothing * Time.deltaTime);
+            // smoothing is the part of this step's shift applied now; the default 1 applies all
+            // of it.
+            Vector3 lerpTarget = Vector3.Lerp(currentPos, newPos, smoothing);
 
             item.position = lerpTarget;
 

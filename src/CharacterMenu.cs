@@ -124,7 +124,7 @@ public class CharacterMenu : BaseMenu
 				continue;
 			}
 
-			if (index == characters.Count-1)
+			if (index == characters.Count)
 			{
 				break;
 			}
@@ -314,7 +314,7 @@ public class CharacterMenu : BaseMenu
 						// hasIAP characters.
 						selectedText.text = IAPManager.Instance.IAPs[(int)iap.type].data.price;
 					}
-					selectedText.gameObject.SetActive(true);
+					selectedText.gameObject.SetActive(character.hasIAP);
 					collectablesText.gameObject.SetActive(true);
 					collectablesText.text = CharacterUnlockPrefs.GetCharacterCollectableCount(_selectedCharacter.id).ToString("n0") + "/" + character.collectables.ToString("n0");
 					break;

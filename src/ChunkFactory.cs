@@ -109,6 +109,7 @@ public class ChunkFactory : MonoBehaviour
     public void KillCurrentSequence(SequenceMap.SequenceType newSpawnType)
     {
         sequenceSpawnType = newSpawnType;
+        _chunkNames.RemoveRange(_chunkIterator, _chunkNames.Count - _chunkIterator);
         SpawnSequence();
     }
 
@@ -151,6 +152,7 @@ public class ChunkFactory : MonoBehaviour
             }
 
             json = reader.text;
+            reader.Dispose();
         }
         else
         {

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 
 /// <summary>
 /// Persists the daily word task: current word, letter position, streak length, and the streak and
@@ -31,10 +32,9 @@ public class DailyTaskData
 
             if(!string.IsNullOrEmpty(timePlayerPrefs))
             {
-                // The date is written with ToString and read back with DateTime.Parse, both in the
-                // current culture. A culture change between the save and the load can make Parse
-                // throw.
-                return DateTime.Parse(timePlayerPrefs).Date;
+                // The date is written and read back in the invariant culture, so a change of the
+                // device's culture between the save and the load reads the same date.
+                return DateTime.Parse(timePlayerPrefs, CultureInfo.InvariantCulture).Date;
             }
         }
 
@@ -53,7 +53,7 @@ public class DailyTaskData
         PlayerPrefs.SetInt(kStreakCount, currentDay);
         PlayerPrefs.SetInt(kCurrentLetterIndex, currentWordIndex);
         // Only the day is kept, so streak comparisons work in whole days.
-        PlayerPrefs.SetString(kStartingDateOfStreak, startingDate.Date.ToString());
+        PlayerPrefs.SetString(kStartingDateOfStreak, startingDate.Date.ToString(CultureInfo.InvariantCulture));
         PlayerPrefs.Save();
     }
 
@@ -117,7 +117,7 @@ public class DailyTaskData
 
             if(!string.IsNullOrEmpty(timePlayerPrefs))
             {
-                return DateTime.Parse(timePlayerPrefs);
+                return DateTime.Parse(timePlayerPrefs, CultureInfo.InvariantCulture);
             }
 
             // This value is not stored, so every read returns a new time until the setter runs.
@@ -126,7 +126,7 @@ public class DailyTaskData
         }
         set
         {
-            PlayerPrefs.SetString(kTimeDateOfReset, value.ToString());
+            PlayerPrefs.SetString(kTimeDateOfReset, value.ToString(CultureInfo.InvariantCulture));
             PlayerPrefs.Save();
         }
     }
@@ -137,10 +137,10 @@ public class DailyTaskData
         CurrentLetterIndex = 0;
         StreakCount = 0;
 
-        // These are written directly, so no Save follows them. The empty strings read back as
-        // missing in the getters above.
+        // The empty strings read back as missing in the getters above.
         PlayerPrefs.SetString(kTimeDateOfReset, string.Empty);
         PlayerPrefs.SetString(kStartingDateOfStreak, string.Empty);
+        PlayerPrefs.Save();
 
 
     }

@@ -77,8 +77,9 @@ public class DailyWordDisplay : MonoBehaviour {
         if (panelTransform != null) {
             HorizontalLayoutGroup layoutGroup = wordContainer.GetComponent<HorizontalLayoutGroup>();
             // Assumes every letter is as wide as the first. With width 40, spacing 5, 6 letters
-            // and left padding 10, the panel is 45 * 6 + 10 = 280 wide.
-            float wordSpace = (letterObjs[0].rectTransform.rect.width + layoutGroup.spacing) * letterObjs.Count + layoutGroup.padding.left;
+            // and left padding 10, the panel is 45 * 6 + 10 = 280 wide. An empty word leaves the
+            // padding alone.
+            float wordSpace = (letterObjs.Count == 0 ? 0f : (letterObjs[0].rectTransform.rect.width + layoutGroup.spacing) * letterObjs.Count) + layoutGroup.padding.left;
             panelTransform.sizeDelta = new Vector2(wordSpace, panelTransform.sizeDelta.y);
         }
     }

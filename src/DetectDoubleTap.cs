@@ -6,7 +6,8 @@ public class DetectDoubleTap
 {
 
     private List<TouchItem> touchesList = new List<TouchItem>();
-    private float doubleTapTimeVal = 0.05f;
+    private float doubleTapTimeVal = 0.3f;
+    private float doubleTapDistanceVal = 100f;
 
 
     public bool TapFound(Touch[] touchesIn)
@@ -44,8 +45,8 @@ public class DetectDoubleTap
             {
                 if (i != j)
                 {
-                    // A double tap needs two recent touches whose screen positions compare equal.
-                    if (touchesList[i].touch.position == touchesList[j].touch.position)
+                    // A double tap needs two recent touches near the same screen position.
+                    if (Vector2.Distance(touchesList[i].touch.position, touchesList[j].touch.position) <= doubleTapDistanceVal)
                     {
                         return true;              
                     }

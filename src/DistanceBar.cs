@@ -50,8 +50,8 @@ public class DistanceBar : MonoBehaviour {
     private IEnumerator CustomUpdate() {
         float distanceBest = GamePrefs.DistanceBest;
         // Growth per metre. With a marker at 500, a base of 20 and a best of 1200, this is 0.4 per
-        // metre.
-        float increment = (_markerPos - baseSizeDeltaY) / distanceBest;
+        // metre. With no best yet, the marker is reached at 1 m.
+        float increment = (_markerPos - baseSizeDeltaY) / Mathf.Max(distanceBest, 1f);
 
         Init();
 

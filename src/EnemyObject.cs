@@ -199,7 +199,7 @@ public class EnemyObject : MapObject
 		// A fill phase of 0.75 tints the mesh for the flash, and 0 clears it.
 		_propertyBlock.SetFloat("_FillPhase", kDeathMeshFillPhase);
 		_renderer.SetPropertyBlock(_propertyBlock);
-		yield return Yield.WaitSeconds(kPlayerFlashDuration);
+		yield return Yield.WaitSeconds(kDeathFlashDuration);
 		_propertyBlock.SetFloat("_FillPhase", 0f);
 		_renderer.SetPropertyBlock(_propertyBlock);
 	}

@@ -140,6 +140,7 @@ public class GameOverMenu : BaseMenu
 	{
 		// reset tally button callback
 		//------------------------------
+		hackyFullScreenBtn.onClick.RemoveAllListeners();
 		hackyFullScreenBtn.onClick.AddListener(() =>
 		{
 			StopTally();
@@ -191,8 +192,8 @@ public class GameOverMenu : BaseMenu
 		// Init Carousel if not already done
 		//----------------------------------------
 		var recTrans = carousel.scrollRectTransform;
-		// Ad buttons are reused by index and created only when the list is too short, so reopening
-		// does not duplicate them.
+		// The wheel is set once it has ad buttons. They are reused by index and created only when
+		// the list is too short, so a later setup does not duplicate them.
 		if (!_houseAdWheelSet)
 		{
 			var slot = PluginInterface.HouseAdInstance.GetAdsWithSlotID(AdConstants.END_OF_LEVEL_SLOT);
@@ -331,6 +332,7 @@ public class GameOverMenu : BaseMenu
 				}	
 
 			}	
+			_houseAdWheelSet = _houseAds.Count > 0;
 		}
 
 		// The carousel may not be active in the hierarchy yet, so this waits a frame at a time

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 
 /// <summary>
 /// Typed PlayerPrefs wrappers. These setters do not flush to disk, so callers use Save().
@@ -371,17 +372,17 @@ public static class GamePrefs
 
                 //Return from key value if not null
                 if(!string.IsNullOrEmpty(time))
-                	return DateTime.Parse(time);	
+                	return DateTime.Parse(time, CultureInfo.InvariantCulture);	
             }
 
             //key doesnt exist -> create it
-            PlayerPrefs.SetString("DAILY_GEM_START_TIME", DateTime.Now.ToString());
+            PlayerPrefs.SetString("DAILY_GEM_START_TIME", DateTime.Now.ToString(CultureInfo.InvariantCulture));
             return DateTime.Now;
 
         }
         set
         {
-            PlayerPrefs.SetString("DAILY_GEM_START_TIME", value.ToString());
+            PlayerPrefs.SetString("DAILY_GEM_START_TIME", value.ToString(CultureInfo.InvariantCulture));
         }
 
     }
@@ -429,16 +430,16 @@ public static class GamePrefs
 
                 //Return from key value if not null
                 if(!string.IsNullOrEmpty(time))
-                    return DateTime.Parse(time);    
+                    return DateTime.Parse(time, CultureInfo.InvariantCulture);    
             }
 
             //key doesnt exist -> create it
-            PlayerPrefs.SetString("STARTER_PACK_PROMO_POPUP_SHOWN_AT", DateTime.Now.ToString());
+            PlayerPrefs.SetString("STARTER_PACK_PROMO_POPUP_SHOWN_AT", DateTime.Now.ToString(CultureInfo.InvariantCulture));
             return DateTime.Now;
         }
         set
         {
-            PlayerPrefs.SetString("STARTER_PACK_PROMO_POPUP_SHOWN_AT", value.ToString());
+            PlayerPrefs.SetString("STARTER_PACK_PROMO_POPUP_SHOWN_AT", value.ToString(CultureInfo.InvariantCulture));
         }
     }
 

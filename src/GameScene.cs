@@ -151,7 +151,6 @@ public static class GameScene
         background.itemSpawnDistance = Range(4f, 8f);
         background.maxSpawnsFromZoneInRow = 3;
         background.bufferZoneHittingMaxZoneSpawn = 2;
-        background.smoothing = 50f;
         background.standardItemSpawnChance = 50;
 
         GameObject tile = new GameObject("BackgroundTile");

@@ -983,7 +983,6 @@ public class PlayerController : MonoBehaviour
 
     public void ActivateBubble()
     {
-        SpawnPowerup(PowerupObject.ItemType.BUBBLE);
         var frontPosOfPlayer = new Vector2(FrontPosition.x, FrontPosition.y);
         GameObject powerup = EasyObjectPool.instance.GetObjectFromPool(EasyObjectPool.PoolNames.POWERUP, frontPosOfPlayer);
         if ( powerup != null)

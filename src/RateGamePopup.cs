@@ -18,7 +18,5 @@ public class RateGamePopup : BasePopup
                 MenuManager.ClosePopup();
             }
         );
-
-        MenuManager.ClosePopup();
     }
 }

@@ -30,14 +30,14 @@ namespace DifficultyDebug
         public Container sequenceIDs;
 
         /// <summary>
-        /// The ID is the title's digits joined, so "SQ12" gives 12. int.Parse runs before the
-        /// tutorial check, so any title without digits throws FormatException.
+        /// The ID is the title's digits joined, so "SQ12" gives 12. A title without digits gives
+        /// 0.
         /// </summary>
         public void GetZoneForSequence(Sequence seq, out string idStr)
         {
             string idNum = Regex.Replace(seq.title, @"\D", string.Empty);
                 
-            int seqRealID = int.Parse(idNum);
+            int.TryParse(idNum, out int seqRealID);
             idStr = string.Empty;
 
             if(seq.title.Contains("SQTut"))

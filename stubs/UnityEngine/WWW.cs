@@ -4,7 +4,7 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public class WWW
+    public class WWW : IDisposable
     {
         private readonly string _text;
 
@@ -35,5 +35,9 @@ namespace UnityEngine
             get { return _text; }
         }
 
+        /// <summary>The file is read whole in the constructor, so nothing is held to release.</summary>
+        public void Dispose()
+        {
+        }
     }
 }

@@ -66,6 +66,20 @@ public class CharacterTests : GameTest
         Engine.Run(3);
         Assert.Equal("0/50", Find<WhatsNewPopup>().collectablesText.text);
         Assert.Matches(@"^\d+ Days", Find<WhatsNewPopup>().timeRemainingTxt.text);
+
+        // Without a purchase there is no price, and the last selection's label is hidden.
+        Character santa = CharacterData.Instance.Characters[(int)CharacterList.Type.SANTA];
+        santa.hasIAP = false;
+        try
+        {
+            Engine.Quit();
+            Engine.Reset();
+            Assert.False(OpenCharacters("Santa").selectedText.gameObject.activeSelf);
+        }
+        finally
+        {
+            santa.hasIAP = true;
+        }
         NoErrors();
     }
 
@@ -77,7 +91,16 @@ public class CharacterTests : GameTest
         Func<bool> listed = () => UnityEngine.Object.FindObjectsOfType<LayoutElement>().Any(e => e.name == "Santa");
         try
         {
+            // The countdown's end takes the open roster's last entry away.
+            OpenCharacters("Santa");
+            Assert.True(listed());
+            santa.eventData.endDate = DateTime.Now;
+            Engine.Run(60);
+            Assert.False(listed());
+
             santa.eventData.endDate = DateTime.Now.AddDays(-1);
+            Engine.Quit();
+            Engine.Reset();
             OpenCharacters();
             Assert.False(listed());
 

@@ -62,6 +62,8 @@ public class LevelTests : GameTest
         factory.zones.GetZoneForSequence(shown, out zone);
         Assert.Equal(zone, factory.difficultyIDDisplay.text);
         Assert.Equal(" EASY /", factory.difficultyHeightDisplay.text);
+        factory.zones.GetZoneForSequence(new Sequence { title = "SQTut" }, out zone);
+        Assert.Equal("VERY EASY :", zone);
         NoErrors();
     }
 
@@ -99,6 +101,19 @@ public class LevelTests : GameTest
         float deleteY = CameraController.GetBGDeleteTriggerLocation();
         Assert.All(Object.FindObjectsOfType<PoolObject>().Where(p => p.poolName == EasyObjectPool.PoolNames.PARALAX_ITEM),
             p => Assert.True(p.transform.position.y > deleteY));
+
+        // A far item rises by its z times the camera's rise, so z 0.5 keeps half the climb.
+        Transform item = Object.FindObjectsOfType<PoolObject>().Where(p => p.poolName == EasyObjectPool.PoolNames.PARALAX_ITEM && p.transform.parent.GetComponent<SpriteRenderer>() == null)
+            .OrderByDescending(p => p.transform.position.y).First().transform;
+        float itemY = item.position.y;
+        float camY = Camera.main.transform.position.y;
+        float camRise = 0f;
+        for (int frames = 0; camRise < 10f && frames < 300; frames++)
+        {
+            Engine.Step();
+            camRise = Camera.main.transform.position.y - camY;
+        }
+        Assert.InRange((item.position.y - itemY) / (camRise * item.position.z), 0.8f, 1.2f);
         NoErrors();
     }
 

@@ -38,6 +38,9 @@ public class RunTests : GameTest
         Assert.True(ScoreManager.Score > 20);
         Assert.Equal(ScoreManager.Score.ToString(), Find<GameController>().scoreDisplay.GetComponentInChildren<UnityEngine.UI.Text>().text);
         Assert.True(Find<Notification>().highScoreText.text.Length > 0);
+        // With no best distance yet the bar still fills.
+        DistanceBar bar = Find<DistanceBar>();
+        Assert.True(float.IsFinite(bar.fill.sizeDelta.y) && bar.fill.sizeDelta.y > bar.baseSizeDeltaY);
         NoErrors();
     }
 

@@ -108,7 +108,11 @@ public class StoreTests : GameTest
     public void OneRunAchievementsStartAgainEachRunUnlessDone()
     {
         AVAchievementManager achievements = AVAchievementManager.Instance;
+        // One completing does not keep the progress from the next of its type.
+        achievements.AchievementList.Insert(0, new AVAchievementID { Name = "Near", Type = AVAchievementID.AchievementType.Distance, Goal = 100f, OneRun = true });
         achievements.AddProgressToAchievements(AVAchievementID.AchievementType.Distance, 200f);
+        Assert.True(achievements.AchievementList[0].IsComplete);
+        Assert.Equal(200f, achievements.AchievementList.First(a => a.Name == "Sky High").Progress);
         achievements.AddProgressToAchievements(AVAchievementID.AchievementType.Score, 2500f);
         achievements.ResetOneRunAchievements();
 
